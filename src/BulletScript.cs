@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObjectPooling;
 using UnityEngine.UI;
 
 /// <summary>
