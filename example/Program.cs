@@ -30,6 +30,16 @@ public static class Program
         Engine.Step();
         Input.SetMouseButton(0, false);
         Engine.Step();
+        foreach (string container in new[] { "SingleObstacles", "DoubleObstacles" })
+        {
+            foreach (Transform obstacle in GameObject.Find(container).transform)
+            {
+                if (obstacle.gameObject.activeSelf)
+                {
+                    Console.WriteLine("Obstacle: " + obstacle.name);
+                }
+            }
+        }
         Input.SetMouseButton(0, true);
         HashSet<GameObject> met = new HashSet<GameObject>();
         int platform = 0, stage = 0;

@@ -107,7 +107,7 @@ namespace UnityEngine
         {
             foreach (KeyValuePair<string, double> invoke in behaviour.invokes.ToArray())
             {
-                if (invoke.Value <= Time.now && !destroyed.Contains(behaviour.gameObject))
+                if (invoke.Value <= Time.now)
                 {
                     behaviour.invokes.Remove(invoke);
                     Call(behaviour, invoke.Key);
@@ -266,8 +266,7 @@ namespace UnityEngine.SceneManagement
 
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public static class SceneManager

@@ -44,11 +44,6 @@ namespace UnityEngine
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ", " + z.ToString("0.00") + ")";
-        }
     }
 
     /// <summary>
@@ -84,7 +79,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Return = 13
     }
 
