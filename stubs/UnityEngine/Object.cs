@@ -328,6 +328,9 @@ namespace UnityEngine
             localEulerAngles += eulers;
         }
 
+        /// <summary>
+        /// Moves along the parent's axes; the scripts move only along y, which a turn about y keeps.
+        /// </summary>
         public void Translate(Vector3 translation)
         {
             localPosition += translation;
