@@ -40,11 +40,11 @@ namespace UnityEngine
                 foreach (MonoBehaviour behaviour in behaviours)
                 {
                     RunInvokes(behaviour);
-                    foreach (IEnumerator routine in behaviour.coroutines.ToArray())
+                    foreach (KeyValuePair<IEnumerator, double> routine in new List<KeyValuePair<IEnumerator, double>>(behaviour.coroutines))
                     {
-                        if (behaviour.wakeTimes[routine] <= Time.now && behaviour.gameObject.activeInHierarchy)
+                        if (routine.Value <= Time.now && behaviour.gameObject.activeInHierarchy)
                         {
-                            Resume(behaviour, routine);
+                            Resume(behaviour, routine.Key);
                         }
                     }
                 }
@@ -79,7 +79,7 @@ namespace UnityEngine
             }
             WaitForSeconds wait = routine.Current as WaitForSeconds;
             // A plain yield waits for the next frame.
-            behaviour.wakeTimes[routine] = Time.now + (wait == null ? 1e-9 : wait.seconds);
+            behaviour.coroutines[routine] = Time.now + (wait == null ? 1e-9 : wait.seconds);
         }
 
         static bool Running(MonoBehaviour behaviour)

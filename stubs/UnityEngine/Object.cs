@@ -214,8 +214,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal bool started;
-        [NonSerialized] internal readonly List<IEnumerator> coroutines = new List<IEnumerator>();
-        [NonSerialized] internal readonly Dictionary<IEnumerator, double> wakeTimes = new Dictionary<IEnumerator, double>();
+        [NonSerialized] internal readonly Dictionary<IEnumerator, double> coroutines = new Dictionary<IEnumerator, double>();
         [NonSerialized] internal readonly List<KeyValuePair<string, double>> invokes = new List<KeyValuePair<string, double>>();
 
         /// <summary>
@@ -223,7 +222,6 @@ namespace UnityEngine
         /// </summary>
         public void StartCoroutine(IEnumerator routine)
         {
-            coroutines.Add(routine);
             Engine.Resume(this, routine);
         }
 
