@@ -106,9 +106,9 @@ public class GameScript : MonoBehaviour
                     // materials; the per-level pattern of main pin colour index n and second pin
                     // colour n+2 is the same.
                     BossPin.GetComponent<MeshRenderer>().sharedMaterials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().sharedMaterials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().sharedMaterials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().sharedMaterials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     // myPinColor holds the index of the second pin colour; ChangeStages later
                     // tints the particle materials with it for the second stage.
                     myPinColor = 2;
@@ -128,9 +128,9 @@ public class GameScript : MonoBehaviour
                     PinMat1.color = PinColors[3];
                     PinLineMat2.color = PinLinesColors[3];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 3;
                     foreach (var item in particleMats)
                     {
@@ -148,9 +148,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[2];
                     PinLineMat2.color = PinLinesColors[4];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 4;
                     foreach (var item in particleMats)
                     {
@@ -168,9 +168,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[3];
                     PinLineMat2.color = PinLinesColors[5];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 5;
                     foreach (var item in particleMats)
                     {
@@ -188,9 +188,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[4];
                     PinLineMat2.color = PinLinesColors[6];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 6;
                     foreach (var item in particleMats)
                     {
@@ -208,9 +208,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[5];
                     PinLineMat2.color = PinLinesColors[7];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 7;
                     foreach (var item in particleMats)
                     {
@@ -228,9 +228,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[6];
                     PinLineMat2.color = PinLinesColors[8];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 8;
                     foreach (var item in particleMats)
                     {
@@ -248,9 +248,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[7];
                     PinLineMat2.color = PinLinesColors[9];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 9;
                     foreach (var item in particleMats)
                     {
@@ -268,9 +268,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[8];
                     PinLineMat2.color = PinLinesColors[0];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 0;
                     foreach (var item in particleMats)
                     {
@@ -301,9 +301,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[9];
                     PinLineMat2.color = PinLinesColors[1];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 1;
                     foreach (var item in particleMats)
                     {
@@ -321,9 +321,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[0];
                     PinLineMat2.color = PinLinesColors[2];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 2;
                     foreach (var item in particleMats)
                     {
@@ -341,9 +341,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[1];
                     PinLineMat2.color = PinLinesColors[3];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 3;
                     foreach (var item in particleMats)
                     {
@@ -361,9 +361,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[2];
                     PinLineMat2.color = PinLinesColors[4];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 4;
                     foreach (var item in particleMats)
                     {
@@ -381,9 +381,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[3];
                     PinLineMat2.color = PinLinesColors[5];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 5;
                     foreach (var item in particleMats)
                     {
@@ -401,9 +401,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[4];
                     PinLineMat2.color = PinLinesColors[6];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 6;
                     foreach (var item in particleMats)
                     {
@@ -433,9 +433,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[5];
                     PinLineMat2.color = PinLinesColors[7];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 7;
                     foreach (var item in particleMats)
                     {
@@ -453,9 +453,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[6];
                     PinLineMat2.color = PinLinesColors[8];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 8;
                     foreach (var item in particleMats)
                     {
@@ -473,9 +473,9 @@ public class GameScript : MonoBehaviour
                     PinLineMat1.color = PinLinesColors[7];
                     PinLineMat2.color = PinLinesColors[9];
                     BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                    BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                    SetPinLineMaterial(BossPin, PinLineMat1);
                     BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                    BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                    SetPinLineMaterial(BossPin1, PinLineMat2);
                     myPinColor = 9;
                     foreach (var item in particleMats)
                     {
@@ -505,9 +505,9 @@ public class GameScript : MonoBehaviour
                 PinLineMat2.color = PinLinesColors[0];
                 myPinColor = 0;
                 BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                SetPinLineMaterial(BossPin, PinLineMat1);
                 BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                SetPinLineMaterial(BossPin1, PinLineMat2);
                 foreach (var item in particleMats)
                 {
                     item.color = PinColors[8];
@@ -528,9 +528,9 @@ public class GameScript : MonoBehaviour
                 PinLineMat2.color = PinLinesColors[1];
                 myPinColor = 1;
                 BossPin.GetComponent<MeshRenderer>().materials[0].color = PinMat.color;
-                BossPin.GetComponent<MeshRenderer>().materials[1] = PinLineMat1;
+                SetPinLineMaterial(BossPin, PinLineMat1);
                 BossPin1.GetComponent<MeshRenderer>().materials[0].color = PinMat1.color;
-                BossPin1.GetComponent<MeshRenderer>().materials[1] = PinLineMat2;
+                SetPinLineMaterial(BossPin1, PinLineMat2);
                 foreach (var item in particleMats)
                 {
                     item.color = PinColors[9];
@@ -637,9 +637,9 @@ public class GameScript : MonoBehaviour
             }
 
             BossPin.GetComponent<MeshRenderer>().sharedMaterials[0].color = PinMat.color;
-            BossPin.GetComponent<MeshRenderer>().sharedMaterials[1] = PinLineMat1;
+            SetPinLineMaterial(BossPin, PinLineMat1);
             BossPin1.GetComponent<MeshRenderer>().sharedMaterials[0].color = PinMat1.color;
-            BossPin1.GetComponent<MeshRenderer>().sharedMaterials[1] = PinLineMat2;
+            SetPinLineMaterial(BossPin1, PinLineMat2);
             foreach (var item in particleMats)
             {
                 item.color = PinColors[randomPinColor];
@@ -663,6 +663,16 @@ public class GameScript : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The renderer hands out a copy of its material array, so the line material takes effect only
+    /// once the changed array is assigned back.
+    /// </summary>
+    private void SetPinLineMaterial(GameObject pin, Material lineMat)
+    {
+        Material[] mats = pin.GetComponent<MeshRenderer>().sharedMaterials;
+        mats[1] = lineMat;
+        pin.GetComponent<MeshRenderer>().sharedMaterials = mats;
+    }
 
     private void ActivateDoubleObstacle()
     {

@@ -44,6 +44,8 @@ public class StartTests
         Assert.True(game.SingleObstacles[3].activeSelf);
         Assert.Equal(game.backgroundColors[1], game.bg.color);
         Assert.Equal(game.PinColors[1], game.PinMat.color);
+        Assert.Same(game.PinLineMat1, game.BossPin.GetComponent<MeshRenderer>().sharedMaterials[1]);
+        Assert.Same(game.PinLineMat2, game.BossPin1.GetComponent<MeshRenderer>().materials[1]);
         Assert.Contains(game.Launcher.GetComponent<MeshRenderer>().material, game.LauncherMaterials);
         Engine.Step(55);
         Assert.Equal(0f, game.rod[0].transform.localPosition.y);
@@ -71,6 +73,7 @@ public class StartTests
         GameScript game = Play.Launch(25);
         Play.Tap();
         Color background = game.bg.color, pin = game.PinMat.color;
+        Assert.Same(game.PinLineMat2, game.BossPin1.GetComponent<MeshRenderer>().sharedMaterials[1]);
         bool single = game.SingleObstacles.Any(o => o.activeSelf);
         Assert.NotEqual(single, game.DoubleObstacles.Any(o => o.activeSelf));
 
