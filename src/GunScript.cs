@@ -28,7 +28,7 @@ public class GunScript : MonoBehaviour {
 			bulletPrefab.SetActive(false);
 			beingFired = true;
 			GameManager.Instance.isAllowed = false;
-			StopCoroutine(Fire());
+			StopAllCoroutines();
 			GameObject[] gos = GameObject.FindGameObjectsWithTag("bullet");
 			GameObject[] obst = GameObject.FindGameObjectsWithTag("Obstacle");
 			foreach(GameObject go in gos) { Destroy(go); }

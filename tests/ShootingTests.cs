@@ -67,7 +67,11 @@ public class ShootingTests
     {
         GameScript game = Play.Begin();
         GameManager.Instance.bossBottleHitCount = 10;
+        Input.SetMouseButton(0, true);
+        Engine.Step();
+        Input.SetMouseButton(0, false);
         Physics.Contact(Play.Blast(), game.BossPin);
+        Assert.DoesNotContain(game.Gun.Cast<Transform>(), child => child.tag == "bullet");
         Assert.Equal(20, GameManager.Instance.bossBottleHitCount);
         Assert.Equal(50, GameManager.Instance.score);
         Assert.Equal(0, GameManager.Instance.stageCount);

@@ -225,9 +225,9 @@ namespace UnityEngine
             Engine.Resume(this, routine);
         }
 
-        public void StopCoroutine(IEnumerator routine)
+        public void StopAllCoroutines()
         {
-            coroutines.Remove(routine);
+            coroutines.Clear();
         }
 
         public void Invoke(string methodName, float time)
