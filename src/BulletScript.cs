@@ -181,9 +181,9 @@ public class BulletScript : MonoBehaviour {
                 GameObject.Find("wood2").GetComponent<AudioSource>().Play();
                 // Every ball in flight is removed so none can score after the run stops.
                 GameObject[] balls = GameObject.FindGameObjectsWithTag("bullet");
-                foreach (GameObject ballss in balls)
+                foreach (GameObject ball in balls)
                 {
-                    Destroy(ballss);
+                    Destroy(ball);
                 }
                 GameManager.Instance.isAllowed = false;
                 // If continuedAlready is set, no prompt is shown and the run is cancelled
@@ -278,14 +278,14 @@ public class BulletScript : MonoBehaviour {
                     Destroy(gameObject);
                     // A bottle or rope sits under the platform, so its parent holds the bottles; a
                     // platform is itself that parent.
-                    Transform parentt = collision.transform.parent;
+                    Transform platform = collision.transform.parent;
                     if (collision.transform.tag == "platform")
                     {
-                        parentt = collision.transform;
+                        platform = collision.transform;
                     }
 
                     int incCount = 0;
-                    foreach (Transform child in parentt)
+                    foreach (Transform child in platform)
                     {
 
                         // Only bottles still enabled are counted, so ones already shot are not
