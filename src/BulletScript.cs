@@ -37,7 +37,7 @@ public class BulletScript : MonoBehaviour {
     {
         // The tag chooses the behaviour: "bullet" affects only what it hits, "Blast" can clear a
         // whole platform.
-        if (transform.gameObject.transform.tag == "bullet")
+        if (transform.tag == "bullet")
         {
             // The sound plays only if it is not already playing, so rapid hits don't restart it.
             if (GameObject.Find("glass1").GetComponent<AudioSource>().isPlaying == false)
@@ -218,7 +218,7 @@ public class BulletScript : MonoBehaviour {
             
 
         }
-        else if (transform.gameObject.transform.tag == "Blast")
+        else if (transform.tag == "Blast")
         {
             GameManager.Instance.touchingBottles = false;
             // Magnitude 2, roughness 5, fading in over 0.5 s and out over 0.5 s.
@@ -293,8 +293,8 @@ public class BulletScript : MonoBehaviour {
                         if (child.GetComponent<Collider>().enabled == true && child.tag == "bottle")
                         {
                             incCount++;
-                            child.transform.gameObject.GetComponent<Collider>().enabled = false;
-                            child.transform.gameObject.GetComponent<MeshRenderer>().enabled = false;
+                            child.GetComponent<Collider>().enabled = false;
+                            child.GetComponent<MeshRenderer>().enabled = false;
                             child.transform.GetChild(0).GetComponent<ParticleSystem>().Play();
                             child.transform.GetChild(0).GetComponent<AudioSource>().Play();
 
