@@ -928,9 +928,9 @@ public class GameScript : MonoBehaviour
         LevelFailText.SetActive(true);
         PercentageText.SetActive(true);
         // The ratio is taken against a fixed 256 bottles, so the text tracks only the count
-        // reached; for example 64 bottles gives 25%, and the float cast keeps the division from
+        // reached; for example 64 bottles gives 25%, and the float divisor keeps the division from
         // truncating to 0 before scaling.
-        int percent = (int)(((float)GameManager.Instance.bottleCount / 256f) * 100f);
+        int percent = (int)((GameManager.Instance.bottleCount / 256f) * 100f);
         PercentageText.GetComponent<Text>().text = "" + percent + "%";
     }
 
@@ -992,7 +992,7 @@ public class GameScript : MonoBehaviour
         PercentageText.SetActive(true);
         // Same fixed 256 denominator as the continue path; for example 200 bottles shows 78%,
         // since the cast to int drops the fraction of 78.125.
-        int percent = (int)(((float)GameManager.Instance.bottleCount / 256f) * 100f);
+        int percent = (int)((GameManager.Instance.bottleCount / 256f) * 100f);
         PercentageText.GetComponent<Text>().text = "" + percent + "%";
         // Time is paused under the fail screen; RestartGame sets the time scale back to 1.
         Time.timeScale = 0;
